@@ -869,6 +869,33 @@ namespace setupcom
         }
 
         /// <summary>
+        /// Sets bits 0x01, 0x02 and 0x04 for the address, mask and gateway that are dotted IPv4
+        /// addresses (four numbers from 0 to 255, e.g. 192.168.0.250) and clears them for the others.
+        /// </summary>
+        private void SetIPJudge(String ipadd, String sbmsk, String gw)
+        {
+            String[] addr = { ipadd, sbmsk, gw };
+            for (int i = 0; i < addr.Length; i++)
+            {
+                String[] part = addr[i].Split('.');
+                bool valid = (part.Length == 4);
+                for (int j = 0; j < part.Length && valid; j++)
+                {
+                    int num;
+                    valid = part[j].Length <= 3 && int.TryParse(part[j], System.Globalization.NumberStyles.None, null, out num) && num <= 255;
+                }
+                if (valid)
+                {
+                    flag_setip_enable |= (1 << i);
+                }
+                else
+                {
+                    flag_setip_enable &= ~(1 << i);
+                }
+            }
+        }
+
+        /// <summary>
         /// Compares full executable paths, so a copy of the program run from another folder does
         /// not count. Returns the first other match, or null.
         /// </summary>
@@ -1194,6 +1221,69 @@ namespace setupcom
             }
         }
 
+        /// <summary>
+        /// Sends "WORD model: ... serial: ... mac_add:  ..." and any text after it to the selected
+        /// camera with the ID and password, as btn_reboot_Click does. Nothing without a selection.
+        /// </summary>
+        private unsafe void send_cam_cmd(String word, String param)
+        {
+            if (ipcamlist.SelectedIndex != -1)
+            {
+                cam_inf camlist;
+                camlist = cam_list[ipcamlist.SelectedIndex];
+
+                IntPtr id = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_id.Text);
+                IntPtr pass = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_pass.Text);
+                IntPtr cmd_m = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(word + " model: " + @camlist.m_name + " serial: " + @camlist.s_num + " mac_add:  " + @camlist.macadd + param);
+                Module1.open_socket();
+
+                Module1.send_cmd_brd(Module1.snd_sock, Module1.snd_addr, (sbyte*)cmd_m.ToPointer(), (sbyte*)id.ToPointer(), (sbyte*)pass.ToPointer());
+                Module1.closesocket(Module1.snd_sock);
+                Module1.closesocket(Module1.rcv_sock);
+                Module1.WSACleanup();
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(id);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(pass);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(cmd_m);
+            }
+        }
+
+        private void btn_setipadd_Click(object sender, EventArgs e)
+        {
+            if (rb_satic.Checked == true)
+            {
+                send_cam_cmd("set_static", " ip: " + tb_ipadd.Text + " mask: " + tb_sbmsk.Text + " gw: " + tb_gw.Text);
+            }
+            else if (rb_dhcp.Checked == true)
+            {
+                send_cam_cmd("set_dhcp", "");
+            }
+        }
+
+        private void btn_pupdate_Click(object sender, EventArgs e)
+        {
+            send_cam_cmd("pupdate", "");
+        }
+
+        private void btn_update_cmp_Click(object sender, EventArgs e)
+        {
+            send_cam_cmd("update_cmp", "");
+        }
+
+        private void btn_set_maint_Click(object sender, EventArgs e)
+        {
+            send_cam_cmd("set_maint", "");
+        }
+
+        private void btn_set_user_Click(object sender, EventArgs e)
+        {
+            send_cam_cmd("set_user", "");
+        }
+
+        private void btn_sys_init_comp_Click(object sender, EventArgs e)
+        {
+            send_cam_cmd("sys_init_comp", "");
+        }
+
         private void enableSysInitToolStripMenuItem_CheckStateChanged(object sender, EventArgs e)
         {
             if ( enableSysInitToolStripMenuItem.Checked == true && (flag_setip_enable & 0x98) == 0x98 )
@@ -1212,6 +1302,35 @@ namespace setupcom
                 // buttons off.
                 btn_sys_init.Enabled = false;
                 btn_sys_init_comp.Enabled = false;
+            }
+        }
+
+        private unsafe void buttonsrch_Click(object sender, EventArgs e)
+        {
+            if (flag_search_busy == false)
+            {
+                flag_search_busy = true;
+                cam_list.Clear();
+                ipcamlist.Items.Clear();
+
+                IntPtr cmd_m = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("search");
+                IntPtr empty = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("");
+                Module1.open_socket();
+                Module1.send_cmd_brd(Module1.snd_sock, Module1.snd_addr, (sbyte*)cmd_m.ToPointer(), (sbyte*)empty.ToPointer(), (sbyte*)empty.ToPointer());
+                // Every answer is one camera. cam_list and the list box get them in the same
+                // order, as ipcamlist_Click needs.
+                cam_inf camlist;
+                while ((camlist = Module1.recv_cam_inf(Module1.rcv_sock)) != null)
+                {
+                    cam_list.Add(camlist);
+                    ipcamlist.Items.Add(camlist.ip_add + "  " + camlist.cam_name);
+                }
+                Module1.closesocket(Module1.snd_sock);
+                Module1.closesocket(Module1.rcv_sock);
+                Module1.WSACleanup();
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(cmd_m);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(empty);
+                flag_search_busy = false;
             }
         }
 
