@@ -20,7 +20,7 @@ namespace setupcom
 
         /// <summary>
         /// Opens the broadcast socket and the answer socket, and points snd_addr at the setting
-        /// BroadcastAddress. An answer not come after a second ends the reading.
+        /// BroadcastAddress. Reading an answer gives up after a second with none.
         /// </summary>
         public static void open_socket()
         {
