@@ -813,6 +813,9 @@ namespace setupcom
                 Module1.closesocket(Module1.snd_sock);
                 Module1.closesocket(Module1.rcv_sock);
                 Module1.WSACleanup();
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)id);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)pass);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)cmd_m);
 
                 // The log is built from the detail labels, so it has to be written before the
                 // labels are cleared below. Load starts this option unchecked.
@@ -1218,6 +1221,9 @@ namespace setupcom
                 Module1.closesocket(Module1.snd_sock);
                 Module1.closesocket(Module1.rcv_sock);
                 Module1.WSACleanup();
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)id);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)pass);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)cmd_m);
             }
         }
 
