@@ -922,7 +922,6 @@ namespace setupcom
             return null;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool HandleRunningInstance(Process instance)
         {
             return false;
@@ -1415,7 +1414,7 @@ namespace setupcom
             }
         }
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             // Finalizer path: only the base class is disposed, and the managed components are left
             // alone.
@@ -1436,10 +1435,9 @@ namespace setupcom
         
 		private void ReleaseComponents()
 		{
-			IContainer components = this.components;
-			if (components != null)
+			if (this.components != null)
 			{
-				components.Dispose();
+				this.components.Dispose();
 			}
 		}
 
