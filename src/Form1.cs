@@ -644,7 +644,6 @@ namespace setupcom
             btn_sys_init.Visible = false;
             btn_sys_init.Enabled = false;
             btn_sys_init_comp.Visible = false;
-            btn_sys_init_comp.Visible = false;
             btn_update_cmp.Visible = false;
             btn_reboot.Enabled = false;
             btn_pupdate.Enabled = false;
@@ -708,7 +707,6 @@ namespace setupcom
 
 		private void ipcamlist_Click(object sender, EventArgs e)
 		{
-            bool cflag;
             int listindex;
             listindex = ipcamlist.SelectedIndex;
             // The index shows only for a moment. A real selection overwrites it with the name, and
@@ -741,15 +739,14 @@ namespace setupcom
                 flag_setip_enable |= 0x80;
             }
             
-            cflag = true;
             // Static mode needs exact equality with 0x9F, so a stray bit outside the layout would
             // also keep the button off.
-            if (  rb_satic.Checked == cflag && flag_setip_enable == 0x9F )
+            if (  rb_satic.Checked == true && flag_setip_enable == 0x9F )
             {
                 btn_setipadd.Enabled = true;
                 btn_setipadd.Focus();
             }
-            else if ( rb_dhcp.Checked == cflag && (flag_setip_enable & 0x98) == 0x98)
+            else if ( rb_dhcp.Checked == true && (flag_setip_enable & 0x98) == 0x98)
             {
                 btn_setipadd.Enabled = true;
                 btn_setipadd.Focus();
@@ -773,7 +770,7 @@ namespace setupcom
             {
                 btn_set_user.Enabled = true;
             }
-            if (enableSysInitToolStripMenuItem.Checked == cflag && (flag_setip_enable & 0x98) == 0x98)
+            if (enableSysInitToolStripMenuItem.Checked == true && (flag_setip_enable & 0x98) == 0x98)
             {
                 btn_sys_init.Enabled = true;
                 btn_sys_init_comp.Enabled = true;
@@ -782,8 +779,6 @@ namespace setupcom
 		
 		private unsafe void btn_reboot_Click(object sender, EventArgs e)
 		{
-            bool cflag;
-            cflag = true;
             // Button2 makes Cancel the default, so pressing Enter does not reboot. The check
             // against -1 comes first, so with no selection the dialog is never shown.
             if ( ipcamlist.SelectedIndex != -1 && MessageBox.Show("Will you reboot your camera?", "WARNING!", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) != System.Windows.Forms.DialogResult.Cancel)
@@ -803,7 +798,7 @@ namespace setupcom
 
                 // The command text names the camera by model, serial and MAC address, not by its
                 // IP address.
-                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("reboot model: " + @camlist.m_name + " serial: " + @camlist.s_num + " mac_add:  " + @camlist.macadd);
+                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("reboot model: " + camlist.m_name + " serial: " + camlist.s_num + " mac_add:  " + camlist.macadd);
                 cmd_m = (sbyte*)intptr.ToPointer();
                 // Each command opens its own sockets and closes both, then calls WSACleanup
                 // afterwards. Every click therefore starts again from open_socket.
@@ -819,7 +814,7 @@ namespace setupcom
 
                 // The log is built from the detail labels, so it has to be written before the
                 // labels are cleared below. Load starts this option unchecked.
-                if ( saveLogToolStripMenuItem.Checked == cflag )
+                if ( saveLogToolStripMenuItem.Checked == true )
                 {
                     // The path is relative, so the file lands in the current working directory.
                     // Append mode creates it if it is missing and otherwise adds to the end.
@@ -860,7 +855,7 @@ namespace setupcom
 
         private void tb_gw_Leave(object sender, EventArgs e)
         {
-            SetIPJudge(tb_ipadd.Text.ToString(), tb_sbmsk.Text.ToString(), tb_gw.Text.ToString());
+            SetIPJudge(tb_ipadd.Text, tb_sbmsk.Text, tb_gw.Text);
             if (flag_setip_enable == 0x9F)
             {
                 btn_setipadd.Enabled = true;
@@ -1165,7 +1160,7 @@ namespace setupcom
             }
             else
             {
-                SetIPJudge(tb_ipadd.Text.ToString(), tb_sbmsk.Text.ToString(), tb_gw.Text.ToString());
+                SetIPJudge(tb_ipadd.Text, tb_sbmsk.Text, tb_gw.Text);
                 if (flag_setip_enable == 0x9F)
                 {
                     btn_setipadd.Enabled = true;
@@ -1176,7 +1171,7 @@ namespace setupcom
 
         private void tb_sbmsk_Leave(object sender, EventArgs e)
         {
-            SetIPJudge(tb_ipadd.Text.ToString(), tb_sbmsk.Text.ToString(), tb_gw.Text.ToString());
+            SetIPJudge(tb_ipadd.Text, tb_sbmsk.Text, tb_gw.Text);
             if (flag_setip_enable == 0x9F)
             {
                 btn_setipadd.Enabled = true;
@@ -1212,7 +1207,7 @@ namespace setupcom
                 intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_pass.Text);
                 pass = (sbyte*)intptr.ToPointer();
 
-                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("sys_init model: " + @camlist.m_name + " serial: " + @camlist.s_num + " mac_add:  " + @camlist.macadd);
+                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("sys_init model: " + camlist.m_name + " serial: " + camlist.s_num + " mac_add:  " + camlist.macadd);
                 cmd_m = (sbyte*)intptr.ToPointer();
                 Module1.open_socket();
 
@@ -1239,7 +1234,7 @@ namespace setupcom
 
                 IntPtr id = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_id.Text);
                 IntPtr pass = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_pass.Text);
-                IntPtr cmd_m = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(word + " model: " + @camlist.m_name + " serial: " + @camlist.s_num + " mac_add:  " + @camlist.macadd + param);
+                IntPtr cmd_m = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(word + " model: " + camlist.m_name + " serial: " + camlist.s_num + " mac_add:  " + camlist.macadd + param);
                 Module1.open_socket();
 
                 Module1.send_cmd_brd(Module1.snd_sock, Module1.snd_addr, (sbyte*)cmd_m.ToPointer(), (sbyte*)id.ToPointer(), (sbyte*)pass.ToPointer());
@@ -1383,7 +1378,7 @@ namespace setupcom
                     url = url + ":" + cam_port.ToString();
                     // A plain URL as the file name makes Windows open it in the default browser.
                     // Any failure to start it is caught and shown as a message.
-                    ps.StartInfo.FileName = @url;
+                    ps.StartInfo.FileName = url;
 
                     try
                     {
