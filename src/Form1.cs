@@ -38,7 +38,7 @@ namespace setupcom
         private System.Windows.Forms.Label label10;
         private System.Windows.Forms.Label l_softver;
         private System.Windows.Forms.ToolStripMenuItem settingToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem defalutValueToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem defaultValueToolStripMenuItem;
         private System.Windows.Forms.GroupBox groupBox2;
         private System.Windows.Forms.Button btn_sys_init;
         private System.Windows.Forms.Button btn_sys_init_comp;
@@ -60,7 +60,7 @@ namespace setupcom
         private TextBox tb_ipadd;
         private Label label3;
         private Label label4;
-        private RadioButton rb_satic;
+        private RadioButton rb_static;
         private RadioButton rb_dhcp;
         private TextBox tb_sbmsk;
         private Label label5;
@@ -89,7 +89,7 @@ namespace setupcom
         /// Cleared the first time the mask box is auto-filled and never set again here, so the
         /// default mask is offered once per run.
         /// </summary>
-        public bool fisrt_flag = true;
+        public bool first_flag = true;
         public bool flag_search_busy = false;
         /// <summary>
         /// 0x14 is the only value the shown code tests. It gates opening the web page and the
@@ -112,7 +112,7 @@ namespace setupcom
             this.tb_ipadd = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
-            this.rb_satic = new System.Windows.Forms.RadioButton();
+            this.rb_static = new System.Windows.Forms.RadioButton();
             this.rb_dhcp = new System.Windows.Forms.RadioButton();
             this.tb_sbmsk = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
@@ -150,7 +150,7 @@ namespace setupcom
             this.saveLogToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.enableSysInitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.defalutValueToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.defaultValueToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.versionvToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.savelogDlg = new System.Windows.Forms.SaveFileDialog();
@@ -225,13 +225,13 @@ namespace setupcom
             resources.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
             // 
-            // rb_satic
+            // rb_static
             // 
-            resources.ApplyResources(this.rb_satic, "rb_satic");
-            this.rb_satic.Name = "rb_satic";
-            this.rb_satic.TabStop = true;
-            this.rb_satic.UseVisualStyleBackColor = true;
-            this.rb_satic.Click += new System.EventHandler(this.rb_satic_Click);
+            resources.ApplyResources(this.rb_static, "rb_static");
+            this.rb_static.Name = "rb_static";
+            this.rb_static.TabStop = true;
+            this.rb_static.UseVisualStyleBackColor = true;
+            this.rb_static.Click += new System.EventHandler(this.rb_static_Click);
             // 
             // rb_dhcp
             // 
@@ -468,7 +468,7 @@ namespace setupcom
             // 
             this.settingToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.enableSysInitToolStripMenuItem,
-            this.defalutValueToolStripMenuItem});
+            this.defaultValueToolStripMenuItem});
             this.settingToolStripMenuItem.Name = "settingToolStripMenuItem";
             resources.ApplyResources(this.settingToolStripMenuItem, "settingToolStripMenuItem");
             // 
@@ -479,15 +479,15 @@ namespace setupcom
             resources.ApplyResources(this.enableSysInitToolStripMenuItem, "enableSysInitToolStripMenuItem");
             this.enableSysInitToolStripMenuItem.CheckStateChanged += new System.EventHandler(this.enableSysInitToolStripMenuItem_CheckStateChanged);
             // 
-            // defalutValueToolStripMenuItem
+            // defaultValueToolStripMenuItem
             // 
-            this.defalutValueToolStripMenuItem.Checked = true;
-            this.defalutValueToolStripMenuItem.CheckOnClick = true;
-            this.defalutValueToolStripMenuItem.CheckState = System.Windows.Forms.CheckState.Checked;
-            this.defalutValueToolStripMenuItem.MergeIndex = 52;
-            this.defalutValueToolStripMenuItem.Name = "defalutValueToolStripMenuItem";
-            resources.ApplyResources(this.defalutValueToolStripMenuItem, "defalutValueToolStripMenuItem");
-            this.defalutValueToolStripMenuItem.Click += new System.EventHandler(this.defalutValueToolStripMenuItem_Click);
+            this.defaultValueToolStripMenuItem.Checked = true;
+            this.defaultValueToolStripMenuItem.CheckOnClick = true;
+            this.defaultValueToolStripMenuItem.CheckState = System.Windows.Forms.CheckState.Checked;
+            this.defaultValueToolStripMenuItem.MergeIndex = 52;
+            this.defaultValueToolStripMenuItem.Name = "defaultValueToolStripMenuItem";
+            resources.ApplyResources(this.defaultValueToolStripMenuItem, "defaultValueToolStripMenuItem");
+            this.defaultValueToolStripMenuItem.Click += new System.EventHandler(this.defaultValueToolStripMenuItem_Click);
             // 
             // aboutToolStripMenuItem
             // 
@@ -578,7 +578,7 @@ namespace setupcom
             // 
             this.groupBox4.Controls.Add(this.rb_dhcp);
             this.groupBox4.Controls.Add(this.btn_setipadd);
-            this.groupBox4.Controls.Add(this.rb_satic);
+            this.groupBox4.Controls.Add(this.rb_static);
             this.groupBox4.Controls.Add(this.tb_gw);
             this.groupBox4.Controls.Add(this.label5);
             this.groupBox4.Controls.Add(this.tb_sbmsk);
@@ -654,8 +654,8 @@ namespace setupcom
             label_msg.Visible = false;
             saveLogToolStripMenuItem.Checked = false;
             saveLogToolStripMenuItem.Visible = false;
-            defalutValueToolStripMenuItem.Visible = false;
-            defalutValueToolStripMenuItem.Checked = false;
+            defaultValueToolStripMenuItem.Visible = false;
+            defaultValueToolStripMenuItem.Checked = false;
             toolStripStatusLabel2.Visible = false;
             settingToolStripMenuItem.Visible = false;
             mode_flag = 0;
@@ -671,12 +671,12 @@ namespace setupcom
         {
         }
 
-        private void rb_satic_Click(object sender, EventArgs e)
+        private void rb_static_Click(object sender, EventArgs e)
 		{
             // Making the address box editable raises ReadOnlyChanged, which may write default
             // values. Those writes raise TextChanged and clear bits 0–2, so the set button stays
             // off until each box has been left and rechecked.
-            rb_satic.Checked = true;
+            rb_static.Checked = true;
 			tb_ipadd.ReadOnly = false;
 			tb_sbmsk.ReadOnly = false;
 			tb_gw.ReadOnly = false;
@@ -687,7 +687,7 @@ namespace setupcom
 
 		private void rb_dhcp_Click(object sender, EventArgs e)
 		{
-			rb_satic.Checked = false;
+			rb_static.Checked = false;
 			rb_dhcp.Checked = true;
             // Emptying the boxes clears bits 0–2 through their TextChanged handlers. DHCP needs
             // only the 0x98 bits, so this does not block the button below.
@@ -741,7 +741,7 @@ namespace setupcom
             
             // Static mode needs exact equality with 0x9F, so a stray bit outside the layout would
             // also keep the button off.
-            if (  rb_satic.Checked == true && flag_setip_enable == 0x9F )
+            if (  rb_static.Checked == true && flag_setip_enable == 0x9F )
             {
                 btn_setipadd.Enabled = true;
                 btn_setipadd.Focus();
@@ -932,7 +932,7 @@ namespace setupcom
         {
             // Runs only when the box becomes editable and the default-value option is checked.
             // Load unchecks that option.
-            if ( tb_ipadd.ReadOnly == false && defalutValueToolStripMenuItem.Checked == true)
+            if ( tb_ipadd.ReadOnly == false && defaultValueToolStripMenuItem.Checked == true)
             {
                 tb_ipadd.Text = "192.168.0.250";
                 tb_sbmsk.Text = "255.255.255.0";
@@ -952,15 +952,15 @@ namespace setupcom
             }
         }
 
-        private void defalutValueToolStripMenuItem_Click(object sender, EventArgs e)
+        private void defaultValueToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (defalutValueToolStripMenuItem.Checked == true)
+            if (defaultValueToolStripMenuItem.Checked == true)
             {
-                defalutValueToolStripMenuItem.Checked = false;
+                defaultValueToolStripMenuItem.Checked = false;
             }
             else
             {
-                defalutValueToolStripMenuItem.Checked = true;
+                defaultValueToolStripMenuItem.Checked = true;
             }
         }
 
@@ -1044,7 +1044,7 @@ namespace setupcom
                 }
                 flag_setip_enable |= 0x08;
 
-                if (rb_satic.Checked == true && flag_setip_enable == 0x9F)
+                if (rb_static.Checked == true && flag_setip_enable == 0x9F)
                 {
                     btn_setipadd.Enabled = true;
                     btn_setipadd.Focus();
@@ -1101,7 +1101,7 @@ namespace setupcom
                 }
                 flag_setip_enable |= 0x10;
 
-                if (rb_satic.Checked == true && flag_setip_enable == 0x9F)
+                if (rb_static.Checked == true && flag_setip_enable == 0x9F)
                 {
                     btn_setipadd.Enabled = true;
                     btn_setipadd.Focus();
@@ -1183,10 +1183,10 @@ namespace setupcom
         {
             // Fills the mask only when the box is editable and an address has been typed. With an
             // empty address the box is left alone.
-            if ( (fisrt_flag == true) && (tb_sbmsk.ReadOnly == false) && !string.IsNullOrEmpty(tb_ipadd.Text) )
+            if ( (first_flag == true) && (tb_sbmsk.ReadOnly == false) && !string.IsNullOrEmpty(tb_ipadd.Text) )
             {
                 tb_sbmsk.Text = "255.255.255.0";
-                fisrt_flag = false;
+                first_flag = false;
             }
         }
 
@@ -1249,7 +1249,7 @@ namespace setupcom
 
         private void btn_setipadd_Click(object sender, EventArgs e)
         {
-            if (rb_satic.Checked == true)
+            if (rb_static.Checked == true)
             {
                 send_cam_cmd("set_static", " ip: " + tb_ipadd.Text + " mask: " + tb_sbmsk.Text + " gw: " + tb_gw.Text);
             }

@@ -246,7 +246,7 @@ namespace tests
         public void SetIPJudge_OnlyDottedAddressesTurnStaticSetOn()
         {
             SelectAndLogIn(0, "admin", "pass123");
-            Get<RadioButton>("rb_satic").PerformClick();
+            Get<RadioButton>("rb_static").PerformClick();
             Type("tb_ipadd", "192.168.0.77");
             Type("tb_sbmsk", "255.255.255.0");
             Type("tb_gw", "192.168.0.1");
@@ -262,7 +262,7 @@ namespace tests
         public void SetStatic_GivesTheCameraTheNewAddressAsTheNextSearchShows()
         {
             SelectAndLogIn(0, "admin", "pass123");
-            Get<RadioButton>("rb_satic").PerformClick();
+            Get<RadioButton>("rb_static").PerformClick();
             Type("tb_ipadd", "192.168.0.77");
             Type("tb_sbmsk", "255.255.0.0");
             Type("tb_gw", "192.168.0.1");
