@@ -714,20 +714,20 @@ namespace setupcom
             l_camn.Text = listindex.ToString();
             if (ipcamlist.SelectedIndex != -1)
 			{
-				cam_inf camlist;
+				cam_inf cam;
 				// cam_list must hold its entries in the same order as the list box items, because
 				// the selected index is used directly as the list position.
-				camlist = cam_list[ipcamlist.SelectedIndex];
+				cam = cam_list[ipcamlist.SelectedIndex];
                 
-                l_camn.Text = camlist.cam_name;
-                l_macadd.Text = camlist.macadd;
-                l_mname.Text = camlist.m_name;
-                l_snum.Text = camlist.s_num;
-                l_ipadd.Text = camlist.ip_add;
-                l_subnet.Text = camlist.sub_net;
-                l_netmode.Text = camlist.net_mode;
-                l_softver.Text = camlist.soft_ver;
-                l_httpport.Text = camlist.http_port;
+                l_camn.Text = cam.cam_name;
+                l_macadd.Text = cam.macadd;
+                l_mname.Text = cam.m_name;
+                l_snum.Text = cam.s_num;
+                l_ipadd.Text = cam.ip_add;
+                l_subnet.Text = cam.sub_net;
+                l_netmode.Text = cam.net_mode;
+                l_softver.Text = cam.soft_ver;
+                l_httpport.Text = cam.http_port;
 			}
             else
             {
@@ -783,8 +783,8 @@ namespace setupcom
             // against -1 comes first, so with no selection the dialog is never shown.
             if ( ipcamlist.SelectedIndex != -1 && MessageBox.Show("Will you reboot your camera?", "WARNING!", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) != System.Windows.Forms.DialogResult.Cancel)
             {
-                cam_inf camlist;
-                camlist = cam_list[ipcamlist.SelectedIndex];
+                cam_inf cam;
+                cam = cam_list[ipcamlist.SelectedIndex];
 
                 sbyte* cmd_m;
                 sbyte* id;
@@ -798,7 +798,7 @@ namespace setupcom
 
                 // The command text names the camera by model, serial and MAC address, not by its
                 // IP address.
-                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("reboot model: " + camlist.m_name + " serial: " + camlist.s_num + " mac_add:  " + camlist.macadd);
+                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("reboot model: " + cam.m_name + " serial: " + cam.s_num + " mac_add:  " + cam.macadd);
                 cmd_m = (sbyte*)intptr.ToPointer();
                 // Each command opens its own sockets and closes both, then calls WSACleanup
                 // afterwards. Every click therefore starts again from open_socket.
@@ -1147,8 +1147,8 @@ namespace setupcom
         {
             // Only the first address of this PC is compared, so an address held by another adapter
             // is not caught here.
-            IPAddress intel_addr = new IPAddress(Dns.GetHostByName(Dns.GetHostName()).AddressList[0].Address);
-            if (string.Compare(tb_ipadd.Text, intel_addr.ToString()) == 0)
+            IPAddress pc_addr = new IPAddress(Dns.GetHostByName(Dns.GetHostName()).AddressList[0].Address);
+            if (string.Compare(tb_ipadd.Text, pc_addr.ToString()) == 0)
             {
                 // A match skips SetIPJudge, so the address bits stay as TextChanged left them and
                 // the set button stays off. The warning text appears only in mode 0x14.
@@ -1194,8 +1194,8 @@ namespace setupcom
         {
             if ( MessageBox.Show("Will you be sure to initialize system?\r\nAll the setting will be ereased!", "WARNING!", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) != System.Windows.Forms.DialogResult.Cancel)
             {
-                cam_inf camlist;
-                camlist = cam_list[ipcamlist.SelectedIndex];
+                cam_inf cam;
+                cam = cam_list[ipcamlist.SelectedIndex];
 
                 sbyte* cmd_m;
                 sbyte* id;
@@ -1207,7 +1207,7 @@ namespace setupcom
                 intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_pass.Text);
                 pass = (sbyte*)intptr.ToPointer();
 
-                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("sys_init model: " + camlist.m_name + " serial: " + camlist.s_num + " mac_add:  " + camlist.macadd);
+                intptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi("sys_init model: " + cam.m_name + " serial: " + cam.s_num + " mac_add:  " + cam.macadd);
                 cmd_m = (sbyte*)intptr.ToPointer();
                 Module1.open_socket();
 
@@ -1229,12 +1229,12 @@ namespace setupcom
         {
             if (ipcamlist.SelectedIndex != -1)
             {
-                cam_inf camlist;
-                camlist = cam_list[ipcamlist.SelectedIndex];
+                cam_inf cam;
+                cam = cam_list[ipcamlist.SelectedIndex];
 
                 IntPtr id = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_id.Text);
                 IntPtr pass = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(tb_pass.Text);
-                IntPtr cmd_m = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(word + " model: " + camlist.m_name + " serial: " + camlist.s_num + " mac_add:  " + camlist.macadd + param);
+                IntPtr cmd_m = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(word + " model: " + cam.m_name + " serial: " + cam.s_num + " mac_add:  " + cam.macadd + param);
                 Module1.open_socket();
 
                 Module1.send_cmd_brd(Module1.snd_sock, Module1.snd_addr, (sbyte*)cmd_m.ToPointer(), (sbyte*)id.ToPointer(), (sbyte*)pass.ToPointer());
@@ -1319,11 +1319,11 @@ namespace setupcom
                 Module1.send_cmd_brd(Module1.snd_sock, Module1.snd_addr, (sbyte*)cmd_m.ToPointer(), (sbyte*)empty.ToPointer(), (sbyte*)empty.ToPointer());
                 // Every answer is one camera. cam_list and the list box get them in the same
                 // order, as ipcamlist_Click needs.
-                cam_inf camlist;
-                while ((camlist = Module1.recv_cam_inf(Module1.rcv_sock)) != null)
+                cam_inf cam;
+                while ((cam = Module1.recv_cam_inf(Module1.rcv_sock)) != null)
                 {
-                    cam_list.Add(camlist);
-                    ipcamlist.Items.Add(camlist.ip_add + "  " + camlist.cam_name);
+                    cam_list.Add(cam);
+                    ipcamlist.Items.Add(cam.ip_add + "  " + cam.cam_name);
                 }
                 Module1.closesocket(Module1.snd_sock);
                 Module1.closesocket(Module1.rcv_sock);
@@ -1354,7 +1354,7 @@ namespace setupcom
             if (mode_flag == 0x14)
             {
                 string url;
-                cam_inf camlist;
+                cam_inf cam;
                 int index = ipcamlist.SelectedIndex;
                 Process ps = new Process();
                 l_camn.Text = index.ToString();
@@ -1362,13 +1362,13 @@ namespace setupcom
                 url = "http://";
                 if (ipcamlist.SelectedIndex != -1)
 			    {
-				    camlist = cam_list[ipcamlist.SelectedIndex];
+				    cam = cam_list[ipcamlist.SelectedIndex];
 
                     IPAddress cam_addr;
                     int cam_port = 80;
-                    if (!IPAddress.TryParse(camlist.ip_add, out cam_addr)
-                        || (!string.IsNullOrEmpty(camlist.http_port)
-                            && (!int.TryParse(camlist.http_port, out cam_port) || cam_port < 1 || cam_port > 65535)))
+                    if (!IPAddress.TryParse(cam.ip_add, out cam_addr)
+                        || (!string.IsNullOrEmpty(cam.http_port)
+                            && (!int.TryParse(cam.http_port, out cam_port) || cam_port < 1 || cam_port > 65535)))
                     {
                         MessageBox.Show("Open Explorer failed!", "Attention!", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                         return;
