@@ -92,7 +92,7 @@ namespace setupcom
         public bool first_flag = true;
         public bool flag_search_busy = false;
         /// <summary>
-        /// 0x14 is the only value the shown code tests. It gates opening the web page and the
+        /// 0x14 is the only value this form tests. It gates opening the web page and the
         /// warning about matching the PC address, and Load sets 0.
         /// </summary>
         public int mode_flag = 0;
